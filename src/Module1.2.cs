@@ -1,0 +1,206 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Threading;
+using b;
+
+internal partial class Module1
+{
+	/// <summary>
+	/// Allocates a GC handle with no target and stores its raw value in the first eight bytes of
+	/// the buffer, returning the same buffer.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal unsafe static NativeHandleBuffer* AllocHandle(NativeHandleBuffer* h)
+	{
+		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
+		*(long*)h = (long)intPtr.ToPointer();
+		return h;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal unsafe static ValueType GetLockedObject()
+	{
+		// A null pointer means no locked object has been registered, so the caller gets null
+		// rather than a handle.
+		void* ptr = ExitListPointer;
+		if (ptr != null)
+		{
+			return GCHandle.FromIntPtr(new IntPtr(ptr));
+		}
+		return null;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal unsafe static void SetLockObject(object value)
+	{
+		// The pointer is cleared before kmi runs, so the old value is not kept once the new object
+		// is handed over.
+		ExitListPointer = null;
+		kmi(value);
+	}
+
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	[DebuggerStepThrough]
+	internal static bool HasLockObject()
+	{
+		return kmj() != null;
+	}
+
+	/// <summary>
+	/// Reference-counted: the first caller creates the lock object and resets the count, later
+	/// callers only increment it.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static void AddLockReference()
+	{
+		if (!HasLockObject())
+		{
+			SetLockObject(new object());
+			ExitListFlags = 0;
+		}
+		ExitListFlags++;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static void ReleaseLockReference()
+	{
+		// When the count drops to zero kmk runs; an unmatched release drives the count below zero
+		// and kmk is not reached.
+		ExitListFlags--;
+		if (ExitListFlags == 0)
+		{
+			kmk();
+		}
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static void EnterMonitor()
+	{
+		// Monitor.Enter throws if kmj returns null, so callers should check HasLockObject first as
+		// TryEnterLock does.
+		Monitor.Enter(kmj());
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static void ExitMonitor()
+	{
+		Monitor.Exit(kmj());
+	}
+
+	[SecurityCritical]
+	[return: MarshalAs(UnmanagedType.U1)]
+	[DebuggerStepThrough]
+	internal static bool TryEnterLock()
+	{
+		if (HasLockObject())
+		{
+			EnterMonitor();
+			return true;
+		}
+		return false;
+	}
+
+	[DebuggerStepThrough]
+	[return: MarshalAs(UnmanagedType.U1)]
+	[SecurityCritical]
+	internal static bool TryExitLock()
+	{
+		if (HasLockObject())
+		{
+			ExitMonitor();
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Every call adds a reference even when it returns false, so each call needs a matching
+	/// EndLockScope.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static bool BeginLockScope()
+	{
+		AddLockReference();
+		return HasLockObject();
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static void EndLockScope()
+	{
+		ReleaseLockReference();
+	}
+
+	/// <summary>
+	/// 256 bytes hold 32 eight-byte function pointers, which is why the size is set to 32; begin
+	/// and end start equal for an empty list.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal unsafe static int _initatexit_m()
+	{
+		bool num = BeginLockScope();
+		int result = 0;
+		if (num)
+		{
+			IntPtr intPtr = Marshal.AllocHGlobal(256);
+			hgl = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			hgp = hgl;
+			hgm = 32uL;
+			result = 1;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Unlike _initatexit_m this returns 1 even when no lock object exists and the list was not
+	/// allocated.
+	/// </summary>
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal unsafe static int _initatexit_app_domain()
+	{
+		bool flag = BeginLockScope();
+		if (flag)
+		{
+			IntPtr intPtr = Marshal.AllocHGlobal(256);
+			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitend_app_domain = __onexitbegin_app_domain;
+			__exit_list_size_app_domain = 32uL;
+		}
+		return 1;
+	}
+
+	[DebuggerStepThrough]
+	internal static ModuleHandle GetThisModuleHandle()
+	{
+		return typeof(ThisModule).Module.ModuleHandle;
+	}
+
+	/// <summary>
+	/// The pointer value is used as a metadata token and resolved to a callable function pointer in
+	/// this module.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal unsafe static delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
+	{
+		ModuleHandle val = GetThisModuleHandle();
+		RuntimeMethodHandle val2 = val.ResolveMethodHandle((int)(nint)methodToken);
+		IntPtr functionPointer = val2.GetFunctionPointer();
+		return (delegate*<void*>)functionPointer.ToPointer();
+	}
+}
