@@ -46,6 +46,13 @@ namespace Autodesk.Revit
          this.m_weakPtr = pNewHandle;
       }
 
+      internal unsafe bool isValid()
+      {
+         bool valid = this.m_weakPtr != null && Module1.kno((ProxyLink*)this.m_weakPtr) != null;
+         System.GC.KeepAlive(this);
+         return valid;
+      }
+
       /// <summary>
       /// Throws through the validate calls when either the handle or the referenced native object
       /// is gone, instead of returning a dangling pointer.

@@ -22,6 +22,16 @@ namespace Autodesk.Revit.Proxy.UI
       /// </summary>
       protected readonly WeakPointerHandle m_wpRefObject;
 
+      internal unsafe TemporaryGraphicsCommandDataProxy(global::TemporaryGraphicsCommandData* pObject, [MarshalAs(UnmanagedType.U1)] bool owned)
+      {
+         m_wpRefObject = new WeakPointerHandle();
+         if (owned) {
+            m_pOwnedObject = pObject;
+         } else {
+            m_wpRefObject.assign(pObject);
+         }
+      }
+
       #region Dispose pattern
       /// <summary>
       /// Deletes the owned object directly only on Dispose; from a finalizer it hands the object to

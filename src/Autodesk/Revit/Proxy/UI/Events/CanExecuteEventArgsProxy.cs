@@ -14,6 +14,11 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 	{
 	}
 
+	private unsafe global::CanExecuteEventArgs* getEventArgs()
+	{
+		return (global::CanExecuteEventArgs*)m_pNativeArgs;
+	}
+
 	/// <summary>
 	/// Each accessor keeps this object alive until the native call returns, so the native arguments
 	/// cannot be finalized mid-call.

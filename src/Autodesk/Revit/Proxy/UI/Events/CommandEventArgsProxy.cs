@@ -5,6 +5,11 @@ namespace Autodesk.Revit.Proxy.UI.Events;
 
 internal partial class CommandEventArgsProxy : RevitEventArgsProxy
 {
+	internal unsafe CommandEventArgsProxy(global::CommandEventArgs* pNativeArgs)
+		: base(pNativeArgs)
+	{
+	}
+
 	/// <summary>
 	/// Returns the document inherited from the base event arguments.
 	/// </summary>

@@ -1,0 +1,205 @@
+// Stand-in for the host CAD application's own natives behind Module1: command event arguments,
+// weak links to referenceable objects, the application and its discarded-objects hospice, native
+// boxes, storage blocks, type ids and the throw of a native exception. Plain working
+// replacements, laid out as the host's part (Host.cs) makes the objects.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// A native exception thrown through the module, carrying the native exception object.
+/// </summary>
+internal unsafe class NativeCppException : SEHException
+{
+	internal NativeCppException(ApplicationException* nativeObject)
+	{
+		NativeObject = nativeObject;
+	}
+
+	internal ApplicationException* NativeObject { get; }
+}
+
+internal unsafe partial class Module1
+{
+	// Command event arguments: the document at 0, then the can-execute, checked and
+	// allowed-in-edit-mode flags at 8, 9 and 10.
+
+	internal static Document* GetEventDocument(void* args)
+	{
+		return *(Document**)args;
+	}
+
+	internal static bool kpr(CanExecuteEventArgs* args) => ((byte*)args)[8] != 0;
+
+	internal static void kps(CanExecuteEventArgs* args, bool value) => ((byte*)args)[8] = value ? (byte)1 : (byte)0;
+
+	internal static bool kpt(CanExecuteEventArgs* args) => ((byte*)args)[9] != 0;
+
+	internal static void kpu(CanExecuteEventArgs* args, bool value) => ((byte*)args)[9] = value ? (byte)1 : (byte)0;
+
+	internal static bool kpv(CanExecuteEventArgs* args) => ((byte*)args)[10] != 0;
+
+	internal static void kpw(CanExecuteEventArgs* args, bool value) => ((byte*)args)[10] = value ? (byte)1 : (byte)0;
+
+	// Weak links: a referenceable object holds in its first 8 bytes its proxy object, which
+	// holds the object and a count (the links, plus one while the object lives). A link holds
+	// the proxy object.
+
+	internal static ReferenceableClass* knr(ReferenceableClass* pObject)
+	{
+		return pObject;
+	}
+
+	internal static void kns(ProxyLink* link, ReferenceableClass* target)
+	{
+		ProxyObject* proxy = null;
+		if (target != null)
+		{
+			proxy = *(ProxyObject**)target;
+			if (proxy == null)
+			{
+				proxy = (ProxyObject*)@new(16ul);
+				InitProxyObject(proxy, default, target);
+				((long*)proxy)[1] = 1L;
+				*(ProxyObject**)target = proxy;
+			}
+			((long*)proxy)[1]++;
+		}
+		*(ProxyObject**)link = proxy;
+	}
+
+	internal static ReferenceableClass* kno(ProxyLink* link)
+	{
+		ProxyObject* proxy = *(ProxyObject**)link;
+		return proxy != null ? *(ReferenceableClass**)proxy : null;
+	}
+
+	internal static void* kcq(ProxyHandle* handle, uint flags)
+	{
+		ReleaseProxyObject(*(ProxyObject**)handle);
+		*(long*)handle = 0L;
+		if ((flags & 1u) != 0u)
+		{
+			delete(handle, 8ul);
+		}
+		return handle;
+	}
+
+	internal static void hks(NativeWeakTarget* weakPtr, uint flags)
+	{
+		kcq((ProxyHandle*)weakPtr, flags);
+	}
+
+	private static void ReleaseProxyObject(ProxyObject* proxy)
+	{
+		if (proxy != null && --((long*)proxy)[1] == 0L)
+		{
+			delete(proxy, 16ul);
+		}
+	}
+
+	/// <summary>
+	/// The destructor: from here on the object's weak links read null.
+	/// </summary>
+	internal static void ksq(TemporaryGraphicsCommandData* pObject)
+	{
+		ProxyObject* proxy = *(ProxyObject**)pObject;
+		if (proxy != null)
+		{
+			*(long*)proxy = 0L;
+			ReleaseProxyObject(proxy);
+		}
+		ResetProxyHolder((ReferenceableClass.ProxyHolder*)pObject);
+	}
+
+	// The application holds its hospice in its first 8 bytes.
+
+	internal static Application* s_application;
+
+	private static readonly List<nint> s_discarded = new List<nint>();
+
+	internal static Application* koz()
+	{
+		return s_application;
+	}
+
+	internal static DiscardedObjectsHospice* ksn(Application* application)
+	{
+		return *(DiscardedObjectsHospice**)application;
+	}
+
+	internal static void jgm(DiscardedObjectsHospice* hospice, TemporaryGraphicsCommandData* pObject)
+	{
+		lock (s_discarded)
+		{
+			s_discarded.Add((nint)pObject);
+		}
+	}
+
+	/// <summary>
+	/// Deletes the hospice's objects.
+	/// </summary>
+	internal static void EmptyHospice()
+	{
+		lock (s_discarded)
+		{
+			foreach (nint pObject in s_discarded)
+			{
+				ksq((TemporaryGraphicsCommandData*)pObject);
+				delete((void*)pObject, 40ul);
+			}
+			s_discarded.Clear();
+		}
+	}
+
+	/// <summary>
+	/// The host's main thread: the one that first used the host natives, unless the host says.
+	/// </summary>
+	internal static int s_mainThreadId = Environment.CurrentManagedThreadId;
+
+	internal static bool kxb()
+	{
+		return Environment.CurrentManagedThreadId == s_mainThreadId;
+	}
+
+	// Boxes, storage blocks and type ids hold their value through the pointer in their first 8
+	// bytes, null when empty.
+
+	internal static void jik(NativeBoxView* box)
+	{
+		ReleaseHeld((void**)box);
+	}
+
+	internal static void jil(NativeBoxView* target, NativeBoxView* source)
+	{
+		jik(target);
+		long* value = *(long**)source;
+		if (value != null)
+		{
+			long* copy = (long*)@new(8ul);
+			*copy = *value;
+			*(long**)target = copy;
+		}
+	}
+
+	internal static void hkn(NativeCppObject* storage)
+	{
+		ReleaseHeld((void**)storage);
+	}
+
+	internal static void kna(ForgeTypeId* typeId)
+	{
+		ReleaseHeld((void**)typeId);
+	}
+
+	private static void ReleaseHeld(void** slot)
+	{
+		delete(*slot);
+		*slot = null;
+	}
+
+	internal static void krs(ApplicationException* exception)
+	{
+		throw new NativeCppException(exception);
+	}
+}

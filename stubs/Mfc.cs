@@ -1,0 +1,59 @@
+// Stand-in for the MFC and ATL calls behind Module1: the MFC exceptions (AfxThrowMemoryException,
+// AfxThrowOleException), the string manager (AfxGetStringManager, its set-up ige and its exit
+// tear-down ifw) and native strings (iby makes one from a managed string, iqs releases one). A
+// native string here is a pointer to null-terminated UTF-16 text from @new.
+using System;
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+	private static ATL.IAtlStringMgr* s_stringManager;
+
+	internal static void AfxThrowMemoryException()
+	{
+		throw new OutOfMemoryException();
+	}
+
+	internal static void AfxThrowOleException(int hr)
+	{
+		throw new COMException(null, hr);
+	}
+
+	internal static ATL.IAtlStringMgr* AfxGetStringManager()
+	{
+		return s_stringManager;
+	}
+
+	internal static void ige()
+	{
+		if (s_stringManager == null)
+		{
+			s_stringManager = (ATL.IAtlStringMgr*)@new(8ul);
+		}
+	}
+
+	internal static void ifw()
+	{
+		delete(s_stringManager, 8ul);
+		s_stringManager = null;
+	}
+
+	internal static void iby(ATL.StringBase* target, string text)
+	{
+		*(char**)target = NewText(text);
+	}
+
+	internal static void iqs(ATL.StringHolder* holder)
+	{
+		delete(*(char**)holder);
+		*(long*)holder = 0L;
+	}
+
+	private static char* NewText(string text)
+	{
+		char* buffer = (char*)@new(((ulong)text.Length + 1ul) * 2ul);
+		text.AsSpan().CopyTo(new Span<char>(buffer, text.Length));
+		buffer[text.Length] = '\0';
+		return buffer;
+	}
+}
