@@ -2,7 +2,7 @@
 // (operator new and delete, the library's allocate and deallocate), the library's length error,
 // atomic add, exception_ptr release, and the ordered tree (std::map) node lookups and
 // destructors. A small working replacement: blocks come from NativeMemory and are tracked so
-// that the host's part can tell whether one is still allocated.
+// that the host's part can tell whether one is still allocated, and its size.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -10,14 +10,14 @@ using System.Threading;
 
 internal unsafe partial class Module1
 {
-	private static readonly HashSet<nint> s_liveBlocks = new HashSet<nint>();
+	private static readonly Dictionary<nint, ulong> s_liveBlocks = new Dictionary<nint, ulong>();
 
 	internal static void* @new(ulong size)
 	{
 		void* block = NativeMemory.Alloc((nuint)size);
 		lock (s_liveBlocks)
 		{
-			s_liveBlocks.Add((nint)block);
+			s_liveBlocks[(nint)block] = size;
 		}
 		return block;
 	}
@@ -41,13 +41,13 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// Whether a block from @new is still allocated.
+	/// The size a block from @new was allocated with, or null once it is freed.
 	/// </summary>
-	internal static bool IsAllocated(void* block)
+	internal static ulong? AllocatedSize(void* block)
 	{
 		lock (s_liveBlocks)
 		{
-			return s_liveBlocks.Contains((nint)block);
+			return s_liveBlocks.TryGetValue((nint)block, out ulong size) ? size : null;
 		}
 	}
 
