@@ -153,7 +153,7 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// The host's main thread: the one that first used the host natives, unless the host says.
+	/// The host's main thread: the one the module loaded on, unless the host sets another.
 	/// </summary>
 	internal static int s_mainThreadId = Environment.CurrentManagedThreadId;
 
