@@ -145,8 +145,7 @@ internal unsafe partial class Module1
 		{
 			foreach (nint pObject in s_discarded)
 			{
-				ksq((TemporaryGraphicsCommandData*)pObject);
-				delete((void*)pObject, 40ul);
+				Host.Delete((TemporaryGraphicsCommandData*)pObject);
 			}
 			s_discarded.Clear();
 		}
