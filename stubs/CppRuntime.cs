@@ -41,6 +41,15 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
+	/// Deletes the block a slot points to and leaves the slot empty.
+	/// </summary>
+	private static void ReleaseHeld(void** slot)
+	{
+		delete(*slot);
+		*slot = null;
+	}
+
+	/// <summary>
 	/// The size a block from @new was allocated with, or null once it is freed.
 	/// </summary>
 	internal static ulong? AllocatedSize(void* block)
@@ -115,8 +124,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void hyu(std.NodeHolder* holder)
 	{
-		delete(*(void**)holder);
-		*(long*)holder = 0L;
+		ReleaseHeld((void**)holder);
 	}
 
 	/// <summary>

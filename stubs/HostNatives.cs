@@ -191,12 +191,6 @@ internal unsafe partial class Module1
 		ReleaseHeld((void**)typeId);
 	}
 
-	private static void ReleaseHeld(void** slot)
-	{
-		delete(*slot);
-		*slot = null;
-	}
-
 	internal static void krs(ApplicationException* exception)
 	{
 		throw new NativeCppException(exception);

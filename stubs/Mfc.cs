@@ -45,8 +45,7 @@ internal unsafe partial class Module1
 
 	internal static void iqs(ATL.StringHolder* holder)
 	{
-		delete(*(char**)holder);
-		*(long*)holder = 0L;
+		ReleaseHeld((void**)holder);
 	}
 
 	private static char* NewText(string text)
