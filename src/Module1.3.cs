@@ -116,8 +116,7 @@ internal unsafe partial class Module1
 
 	internal static object kmj()
 	{
-		void* ptr = ExitListPointer;
-		return ptr != null ? GCHandle.FromIntPtr(new IntPtr(ptr)).Target : null;
+		return GetLockedObject() is GCHandle handle ? handle.Target : null;
 	}
 
 	internal static void kmk()
