@@ -665,8 +665,9 @@ internal unsafe partial class Module1
 
     internal static void ThrowRevitServerNative(RevitServerNativeException* exception)
     {
-        // Every Throw method here hands its exception to krs as an ApplicationException pointer.
-        krs((ApplicationException*)exception);
+        // Every Throw method here hands its exception to ThrowNativeException as an
+        // ApplicationException pointer.
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetCommunicationErrorCode(RevitServerCommunicationNativeException* exception)
@@ -676,12 +677,12 @@ internal unsafe partial class Module1
 
     internal static void ThrowCommunicationNative(RevitServerCommunicationNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowInternalNative(RevitServerInternalNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetLowDiskSpaceErrorCode(RevitServerLowDiskSpaceNativeException* exception)
@@ -691,7 +692,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowLowDiskSpaceNative(RevitServerLowDiskSpaceNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetUnauthorizedErrorCode(RevitServerUnauthorizedNativeException* exception)
@@ -701,7 +702,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowUnauthorizedNative(RevitServerUnauthorizedNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetUnauthenticatedErrorCode(RevitServerUnauthenticatedUserNativeException* exception)
@@ -711,7 +712,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowUnauthenticatedNative(RevitServerUnauthenticatedUserNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetCollaborationUnavailableErrorCode(RevitServerCollaborationNotAvailableNativeException* exception)
@@ -721,7 +722,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowCollaborationUnavailableNative(RevitServerCollaborationNotAvailableNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     /// <summary>
@@ -735,7 +736,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowModelExistsNative(RevitServerModelAlreadyExistsNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetNameConventionErrorCode(RevitServerModelNameBreaksConventionNativeException* exception)
@@ -745,7 +746,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowNameConventionNative(RevitServerModelNameBreaksConventionNativeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetCentralModelErrorCode(CentralModelException* exception)
@@ -755,7 +756,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowCentralModel(CentralModelException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetModelCorruptedErrorCode(ServerModelCorruptedException* exception)
@@ -765,7 +766,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowModelCorrupted(ServerModelCorruptedException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetFileCommunicationErrorCode(CentralFileCommunicationException* exception)
@@ -775,7 +776,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowFileCommunication(CentralFileCommunicationException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetAccessDeniedErrorCode(CentralModelAccessDeniedException* exception)
@@ -785,7 +786,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowAccessDenied(CentralModelAccessDeniedException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetContentionErrorCode(CentralModelContentionException* exception)
@@ -795,32 +796,32 @@ internal unsafe partial class Module1
 
     internal static void ThrowIncompatibleRollback(CentralModelIncompatibleRollbackException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowIncompatible(CentralModelIncompatibleException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowIncompatibleRelinquish(CentralModelIncompatibleRelinquishException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowVersionArchived(CentralModelVersionArchivedException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowVersionArchivedOnElementsCheckout(CentralModelVersionArchivedOnCheckoutElementsException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowVersionArchivedOnWorksetsCheckout(CentralModelVersionArchivedOnCheckoutWorksetsException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetRequestTooLargeErrorCode(CheckoutElementsRequestTooLargeException* exception)
@@ -830,12 +831,12 @@ internal unsafe partial class Module1
 
     internal static void ThrowRequestTooLarge(CheckoutElementsRequestTooLargeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowIncompatibleStcWithoutSave(CentralModelIncompatibleSTCWithoutSaveException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetIncompatibleOverwrittenErrorCode(CentralModelIncompatibleOverwrittenException* exception)
@@ -845,12 +846,12 @@ internal unsafe partial class Module1
 
     internal static void ThrowIncompatibleOverwritten(CentralModelIncompatibleOverwrittenException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowIncompatibleMerge(CentralModelIncompatibleMergeException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetIsOldVersionErrorCode(CentralModelIsOldVersionException* exception)
@@ -860,7 +861,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowIsOldVersion(CentralModelIsOldVersionException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetModelMissingErrorCode(CentralModelMissingException* exception)
@@ -870,12 +871,12 @@ internal unsafe partial class Module1
 
     internal static void ThrowModelMissing(CentralModelMissingException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static void ThrowOutdatedDirectlyOpened(OutdatedDirectlyOpenedCentralException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static Err GetHasNewVersionErrorCode(CentralModelHasNewVersionException* exception)
@@ -885,7 +886,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowHasNewVersion(CentralModelHasNewVersionException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     /// <summary>
@@ -898,7 +899,7 @@ internal unsafe partial class Module1
 
     internal static void ThrowAlreadyExists(CentralModelAlreadyExistsException* exception)
     {
-        krs((ApplicationException*)exception);
+        ThrowNativeException((ApplicationException*)exception);
     }
 
     internal static RefCounted* ResetRefCounted(RefCounted* target, RefCounted* source)

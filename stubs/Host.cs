@@ -27,7 +27,7 @@ internal static unsafe class Host
 
 	internal static void Delete(TemporaryGraphicsCommandData* pObject)
 	{
-		Module1.ksq(pObject);
+		Module1.DestroyTemporaryGraphicsCommandData(pObject);
 		Module1.delete(pObject, 40ul);
 	}
 

@@ -29,28 +29,28 @@ internal unsafe partial class Module1
 		return *(Document**)args;
 	}
 
-	internal static bool kpr(CanExecuteEventArgs* args) => ((byte*)args)[8] != 0;
+	internal static bool GetCanExecute(CanExecuteEventArgs* args) => ((byte*)args)[8] != 0;
 
-	internal static void kps(CanExecuteEventArgs* args, bool value) => ((byte*)args)[8] = value ? (byte)1 : (byte)0;
+	internal static void SetCanExecute(CanExecuteEventArgs* args, bool value) => ((byte*)args)[8] = value ? (byte)1 : (byte)0;
 
-	internal static bool kpt(CanExecuteEventArgs* args) => ((byte*)args)[9] != 0;
+	internal static bool GetIsChecked(CanExecuteEventArgs* args) => ((byte*)args)[9] != 0;
 
-	internal static void kpu(CanExecuteEventArgs* args, bool value) => ((byte*)args)[9] = value ? (byte)1 : (byte)0;
+	internal static void SetIsChecked(CanExecuteEventArgs* args, bool value) => ((byte*)args)[9] = value ? (byte)1 : (byte)0;
 
-	internal static bool kpv(CanExecuteEventArgs* args) => ((byte*)args)[10] != 0;
+	internal static bool GetIsAllowedInEditMode(CanExecuteEventArgs* args) => ((byte*)args)[10] != 0;
 
-	internal static void kpw(CanExecuteEventArgs* args, bool value) => ((byte*)args)[10] = value ? (byte)1 : (byte)0;
+	internal static void SetIsAllowedInEditMode(CanExecuteEventArgs* args, bool value) => ((byte*)args)[10] = value ? (byte)1 : (byte)0;
 
 	// Weak links: a referenceable object holds in its first 8 bytes its proxy object, which
 	// holds the object and a count (the links, plus one while the object lives). A link holds
 	// the proxy object.
 
-	internal static ReferenceableClass* knr(ReferenceableClass* pObject)
+	internal static ReferenceableClass* ToReferenceable(ReferenceableClass* pObject)
 	{
 		return pObject;
 	}
 
-	internal static void kns(ProxyLink* link, ReferenceableClass* target)
+	internal static void InitProxyLink(ProxyLink* link, ReferenceableClass* target)
 	{
 		ProxyObject* proxy = null;
 		if (target != null)
@@ -68,13 +68,13 @@ internal unsafe partial class Module1
 		*(ProxyObject**)link = proxy;
 	}
 
-	internal static ReferenceableClass* kno(ProxyLink* link)
+	internal static ReferenceableClass* GetLinkTarget(ProxyLink* link)
 	{
 		ProxyObject* proxy = *(ProxyObject**)link;
 		return proxy != null ? *(ReferenceableClass**)proxy : null;
 	}
 
-	internal static void* kcq(ProxyHandle* handle, uint flags)
+	internal static void* DestroyProxyHandle(ProxyHandle* handle, uint flags)
 	{
 		ReleaseProxyObject(*(ProxyObject**)handle);
 		*(long*)handle = 0L;
@@ -85,9 +85,9 @@ internal unsafe partial class Module1
 		return handle;
 	}
 
-	internal static void hks(NativeWeakTarget* weakPtr, uint flags)
+	internal static void DestroyWeakTarget(NativeWeakTarget* weakPtr, uint flags)
 	{
-		kcq((ProxyHandle*)weakPtr, flags);
+		DestroyProxyHandle((ProxyHandle*)weakPtr, flags);
 	}
 
 	private static void ReleaseProxyObject(ProxyObject* proxy)
@@ -101,7 +101,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The destructor: from here on the object's weak links read null.
 	/// </summary>
-	internal static void ksq(TemporaryGraphicsCommandData* pObject)
+	internal static void DestroyTemporaryGraphicsCommandData(TemporaryGraphicsCommandData* pObject)
 	{
 		ProxyObject* proxy = *(ProxyObject**)pObject;
 		if (proxy != null)
@@ -118,17 +118,17 @@ internal unsafe partial class Module1
 
 	private static readonly List<nint> s_discarded = new List<nint>();
 
-	internal static Application* koz()
+	internal static Application* GetApplication()
 	{
 		return s_application;
 	}
 
-	internal static DiscardedObjectsHospice* ksn(Application* application)
+	internal static DiscardedObjectsHospice* GetDiscardedObjectsHospice(Application* application)
 	{
 		return *(DiscardedObjectsHospice**)application;
 	}
 
-	internal static void jgm(DiscardedObjectsHospice* hospice, TemporaryGraphicsCommandData* pObject)
+	internal static void AddToHospice(DiscardedObjectsHospice* hospice, TemporaryGraphicsCommandData* pObject)
 	{
 		lock (s_discarded)
 		{
@@ -156,7 +156,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static int s_mainThreadId = Environment.CurrentManagedThreadId;
 
-	internal static bool kxb()
+	internal static bool IsMainThread()
 	{
 		return Environment.CurrentManagedThreadId == s_mainThreadId;
 	}
@@ -164,14 +164,14 @@ internal unsafe partial class Module1
 	// Boxes, storage blocks and type ids hold their value through the pointer in their first 8
 	// bytes, null when empty.
 
-	internal static void jik(NativeBoxView* box)
+	internal static void DestroyBox(NativeBoxView* box)
 	{
 		ReleaseHeld((void**)box);
 	}
 
-	internal static void jil(NativeBoxView* target, NativeBoxView* source)
+	internal static void CopyBox(NativeBoxView* target, NativeBoxView* source)
 	{
-		jik(target);
+		DestroyBox(target);
 		long* value = *(long**)source;
 		if (value != null)
 		{
@@ -181,17 +181,17 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static void hkn(NativeCppObject* storage)
+	internal static void DestroyStorageBlock(NativeCppObject* storage)
 	{
 		ReleaseHeld((void**)storage);
 	}
 
-	internal static void kna(ForgeTypeId* typeId)
+	internal static void DestroyTypeId(ForgeTypeId* typeId)
 	{
 		ReleaseHeld((void**)typeId);
 	}
 
-	internal static void krs(ApplicationException* exception)
+	internal static void ThrowNativeException(ApplicationException* exception)
 	{
 		throw new NativeCppException(exception);
 	}

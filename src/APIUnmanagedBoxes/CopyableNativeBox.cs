@@ -15,14 +15,14 @@ namespace APIUnmanagedBoxes
 
       [System.Runtime.CompilerServices.SpecialName]
       public static unsafe void Destroy(CopyableNativeBox* instance) {
-         Module1.jik((NativeBoxView*)instance);
+         Module1.DestroyBox((NativeBoxView*)instance);
       }
 
       [System.Runtime.CompilerServices.SpecialName]
       public static unsafe void CopyFrom(CopyableNativeBox* instance, CopyableNativeBox* otherInstance){
          // Copying into a null destination is ignored instead of passed to native code.
          if (instance != null) {
-            Module1.jil((NativeBoxView*)instance, (NativeBoxView*)otherInstance);
+            Module1.CopyBox((NativeBoxView*)instance, (NativeBoxView*)otherInstance);
          }
       }
    }

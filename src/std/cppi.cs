@@ -19,7 +19,7 @@ namespace std
 		[SpecialName]
 		public unsafe static void ReleaseStorage(NativeStorageBlock* instance)
 		{
-			global::Module1.hkn((global::NativeCppObject*)instance);
+			global::Module1.DestroyStorageBlock((global::NativeCppObject*)instance);
 		}
 	}
 }
@@ -37,6 +37,6 @@ internal struct ForgeTypeId
 	[SpecialName]
 	public unsafe static void ReleaseTypeId(ForgeTypeId* typeId)
 	{
-		global::Module1.kna(typeId);
+		global::Module1.DestroyTypeId(typeId);
 	}
 }

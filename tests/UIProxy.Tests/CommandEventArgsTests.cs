@@ -15,7 +15,7 @@ public unsafe class CommandEventArgsTests
 
 		args.CanExecute = true;
 		Assert.True(args.CanExecute);
-		Assert.True(Module1.kpr(native));
+		Assert.True(Module1.GetCanExecute(native));
 		Assert.False(args.IsChecked);
 		Assert.False(args.IsAllowedInEditMode);
 

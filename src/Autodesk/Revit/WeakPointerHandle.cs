@@ -28,8 +28,8 @@ namespace Autodesk.Revit
          bool constructed = false;
          try {
             if (pHandle != null) {
-               ReferenceableClass* pReferenceable = pObject != null ? Module1.knr((ReferenceableClass*)pObject) : null;
-               Module1.kns((ProxyLink*)pHandle, pReferenceable);
+               ReferenceableClass* pReferenceable = pObject != null ? Module1.ToReferenceable((ReferenceableClass*)pObject) : null;
+               Module1.InitProxyLink((ProxyLink*)pHandle, pReferenceable);
                pNewHandle = pHandle;
             } else {
                pNewHandle = null;
@@ -48,7 +48,7 @@ namespace Autodesk.Revit
 
       internal unsafe bool isValid()
       {
-         bool valid = this.m_weakPtr != null && Module1.kno((ProxyLink*)this.m_weakPtr) != null;
+         bool valid = this.m_weakPtr != null && Module1.GetLinkTarget((ProxyLink*)this.m_weakPtr) != null;
          System.GC.KeepAlive(this);
          return valid;
       }
@@ -60,7 +60,7 @@ namespace Autodesk.Revit
       internal unsafe TemporaryGraphicsCommandData* getValidPtr()
       {
          Module1.validateManagedInstance(this.m_weakPtr);
-         TemporaryGraphicsCommandData* pObject = (TemporaryGraphicsCommandData*)Module1.kno((ProxyLink*)this.m_weakPtr);
+         TemporaryGraphicsCommandData* pObject = (TemporaryGraphicsCommandData*)Module1.GetLinkTarget((ProxyLink*)this.m_weakPtr);
          Module1.validateNativeInstance(pObject);
          // Keeps this wrapper reachable until the pointer is read, so the finalizer cannot free
          // the handle mid-call.
@@ -78,7 +78,7 @@ namespace Autodesk.Revit
             {
                ProxyHandle* h = this.m_weakPtr;
                if (h != null) {
-                  void* n = Module1.kcq(h, 1u);
+                  void* n = Module1.DestroyProxyHandle(h, 1u);
                }
             }
          }

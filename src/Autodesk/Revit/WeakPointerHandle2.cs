@@ -33,7 +33,7 @@ internal class WeakPointerHandle2 : IDisposable
 		{
 			if (weakPtr != null)
 			{
-				global::Module1.hks(weakPtr, 1u);
+				global::Module1.DestroyWeakTarget(weakPtr, 1u);
 			}
 		}
 		finally

@@ -35,7 +35,8 @@ namespace Autodesk.Revit.Proxy.UI
       #region Dispose pattern
       /// <summary>
       /// Deletes the owned object directly only on Dispose; from a finalizer it hands the object to
-      /// the hospice, deletes it only when kxb reports true, and otherwise does not release it.
+      /// the hospice, deletes it only when IsMainThread reports true, and otherwise does not release
+      /// it.
       /// </summary>
       internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
       {
@@ -47,22 +48,22 @@ namespace Autodesk.Revit.Proxy.UI
                // Called from the Dispose() function, we are guaranteed that it
                // is safe to delete the wrapped class.
                var pOwnedObject = pObject;
-               global::Module1.ksq(pOwnedObject);
+               global::Module1.DestroyTemporaryGraphicsCommandData(pOwnedObject);
                global::Module1.delete(pOwnedObject, 40);
             }
             // If we are within a finalizer, the object is handed over to the
             // discarded objects hospice, which deletes it later.
-            else if (global::Module1.koz() != null)
+            else if (global::Module1.GetApplication() != null)
             {
-               global::DiscardedObjectsHospice* pHospice = global::Module1.ksn(global::Module1.koz());
-               global::Module1.jgm(pHospice, m_pOwnedObject);
+               global::DiscardedObjectsHospice* pHospice = global::Module1.GetDiscardedObjectsHospice(global::Module1.GetApplication());
+               global::Module1.AddToHospice(pHospice, m_pOwnedObject);
             }
-            else if (global::Module1.kxb())
+            else if (global::Module1.IsMainThread())
             {
                var pRemainingObject = m_pOwnedObject;
                if (pRemainingObject != null)
                {
-                  global::Module1.ksq(pRemainingObject);
+                  global::Module1.DestroyTemporaryGraphicsCommandData(pRemainingObject);
                   global::Module1.delete(pRemainingObject, 40);
                }
             }

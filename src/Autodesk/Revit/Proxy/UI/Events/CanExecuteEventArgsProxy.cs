@@ -30,7 +30,7 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 		[return: MarshalAs(UnmanagedType.U1)]
 		get
 		{
-			bool result = global::Module1.kpr(getEventArgs());
+			bool result = global::Module1.GetCanExecute(getEventArgs());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -39,7 +39,7 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 		[param: MarshalAs(UnmanagedType.U1)]
 		set
 		{
-			global::Module1.kps(getEventArgs(), value);
+			global::Module1.SetCanExecute(getEventArgs(), value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -55,7 +55,7 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 		[return: MarshalAs(UnmanagedType.U1)]
 		get
 		{
-			bool result = global::Module1.kpt(getEventArgs());
+			bool result = global::Module1.GetIsChecked(getEventArgs());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -64,7 +64,7 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 		[param: MarshalAs(UnmanagedType.U1)]
 		set
 		{
-			global::Module1.kpu(getEventArgs(), value);
+			global::Module1.SetIsChecked(getEventArgs(), value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -79,7 +79,7 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 		[return: MarshalAs(UnmanagedType.U1)]
 		get
 		{
-			bool result = global::Module1.kpv(getEventArgs());
+			bool result = global::Module1.GetIsAllowedInEditMode(getEventArgs());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -88,7 +88,7 @@ internal partial class CanExecuteEventArgsProxy : CommandEventArgsProxy
 		[param: MarshalAs(UnmanagedType.U1)]
 		set
 		{
-			global::Module1.kpw(getEventArgs(), value);
+			global::Module1.SetIsAllowedInEditMode(getEventArgs(), value);
 			GC.KeepAlive(this);
 		}
 	}
