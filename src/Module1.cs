@@ -52,7 +52,7 @@ internal unsafe partial class Module1
 
     internal static std.HandleSlot* ResetHandle(std.HandleSlot* handle)
     {
-        hyu((std.NodeHolder*)handle);
+        DestroyNodeHolder((std.NodeHolder*)handle);
         return handle;
     }
 
@@ -63,13 +63,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// hyt always runs. The 16-byte storage is freed only when bit 0 of flags is set; with bit 0
-    /// clear, the memory stays with the caller. The returned pointer must not be used after a
+    /// DestroyTree always runs. The 16-byte storage is freed only when bit 0 of flags is set; with
+    /// bit 0 clear, the memory stays with the caller. The returned pointer must not be used after a
     /// delete.
     /// </summary>
     internal static void* ReleaseRawBlock(std.RawBlock* block, uint flags)
     {
-        hyt((std.SourceSlot*)block);
+        DestroyTree((std.SourceSlot*)block);
         if ((flags & 1u) != 0u)
         {
             delete((void*)block, 16ul);
@@ -79,7 +79,7 @@ internal unsafe partial class Module1
 
     internal static void FinalizeRawBlock(std.RawBlock* block)
     {
-        hyt((std.SourceSlot*)block);
+        DestroyTree((std.SourceSlot*)block);
     }
 
     internal static std.BlockHandle* PassBlockHandle(std.BlockHandle* value)
@@ -132,7 +132,7 @@ internal unsafe partial class Module1
 
     internal static void ConstructStringAt(ng* allocator, std.od* location, AString* first, AString* second)
     {
-        hzs(allocator, location, first, second);
+        ConstructStringPair(allocator, location, first, second);
     }
 
     internal static ow* PassWrapper(ow* value)
@@ -235,20 +235,20 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The head address is read from the first 8 bytes of source and handed to ibc together with
-    /// the container.
+    /// The head address is read from the first 8 bytes of source and handed to FindElementNode
+    /// together with the container.
     /// </summary>
     internal static std.ElementPtr* FindElementPtr(std.SourceSlot* source, ElementId* id)
     {
         long head = *(long*)source;
-        return ibc((ow*)source, head, id);
+        return FindElementNode((ow*)source, head, id);
     }
 
     internal static std.NodePtr* FindNodePtr(std.ListSource* source, std.od* offset)
     {
-        // The head address is read the same way as in FindElementPtr, then passed to ibe.
+        // The head address is read the same way as in FindElementPtr, then passed to FindStringPairNode.
         long head = *(long*)source;
-        return ibe((ng*)source, head, offset);
+        return FindStringPairNode((ng*)source, head, offset);
     }
 
     internal static ElementId* PassElementId(ElementId* value)
@@ -343,12 +343,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The first 8 bytes are zeroed before iby runs, so iby always starts from a null value.
+    /// The first 8 bytes are zeroed before SetNativeString runs, so SetNativeString always starts
+    /// from a null value.
     /// </summary>
     internal static AString* InitStringFromText(AString* target, string text)
     {
         *(long*)target = 0L;
-        iby((ATL.StringBase*)target, text);
+        SetNativeString((ATL.StringBase*)target, text);
         return target;
     }
 
@@ -412,9 +413,9 @@ internal unsafe partial class Module1
     internal static int EnterCriticalSectionChecked(ATL.CComCriticalSection* section)
     {
         int result = 0;
-        // A zero return from krd counts as failure. The thread's last Win32 error is then turned
-        // into an HRESULT. Otherwise the result stays 0, which is S_OK.
-        if (krd((_RTL_CRITICAL_SECTION*)section, 0u, 0u) == 0)
+        // A zero return from InitializeCriticalSectionEx counts as failure. The thread's last Win32
+        // error is then turned into an HRESULT. Otherwise the result stays 0, which is S_OK.
+        if (InitializeCriticalSectionEx((_RTL_CRITICAL_SECTION*)section, 0u, 0u) == 0)
         {
             result = HRESULT_FROM_WIN32(GetLastError());
         }
@@ -519,8 +520,8 @@ internal unsafe partial class Module1
 
     internal static void RegisterExitCleanup()
     {
-        // Registers ifw with the managed atexit list, so it runs during module exit.
-        _atexit_m(&ifw);
+        // Registers ReleaseStringManager with the managed atexit list, so it runs during module exit.
+        _atexit_m(&ReleaseStringManager);
     }
 
     internal static ATL.IAtlStringMgr* ToStringManagerInterface(ATL.CAtlStringMgr* manager)
@@ -530,8 +531,8 @@ internal unsafe partial class Module1
 
     internal static ATL.ATLImplementationDetails.CAtlStringMgrStaticInitializer* InitStringManagerStatics(ATL.ATLImplementationDetails.CAtlStringMgrStaticInitializer* initializer)
     {
-        // ige runs on every call; nothing here limits it to a single call.
-        ige();
+        // InitializeStringManager runs on every call; nothing here limits it to a single call.
+        InitializeStringManager();
         return initializer;
     }
 
@@ -542,7 +543,7 @@ internal unsafe partial class Module1
 
     internal static void InitStringManagerOnce()
     {
-        ige();
+        InitializeStringManager();
     }
 
     internal static void DestroyExceptionPtr(std.exception_ptr* exception)
@@ -569,8 +570,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Both tokens share the same stop state. Only a non-null state is passed to krp, with a count
-    /// of 1 and relaxed ordering. A token without state copies as null.
+    /// Both tokens share the same stop state. Only a non-null state is passed to fetch_add, with a
+    /// count of 1 and relaxed ordering. A token without state copies as null.
     /// </summary>
     internal static std.stop_token* CopyStopToken(std.stop_token* target, std.stop_token* other)
     {
@@ -578,7 +579,7 @@ internal unsafe partial class Module1
         *(long*)target = (long)state;
         if (state != null)
         {
-            krp((std.alp*)state, 1u, std.memory_order.relaxed);
+            fetch_add((std.atomic_uint*)state, 1u, std.memory_order.relaxed);
         }
         return target;
     }
@@ -935,7 +936,7 @@ internal unsafe partial class Module1
 
     internal static void ReleaseStringHolder(ATL.StringHolder* holder)
     {
-        iqs(holder);
+        ReleaseNativeString(holder);
     }
 
     internal static ulong GetSixteen(SizeProvider* provider)
@@ -1119,13 +1120,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Allocates one extra byte for a terminator. For example, a capacity of 15 asks htg for 16
-    /// bytes. The capacity is then put back, so the value the caller holds stays unchanged.
+    /// Allocates one extra byte for a terminator. For example, a capacity of 15 asks _Allocate for
+    /// 16 bytes. The capacity is then put back, so the value the caller holds stays unchanged.
     /// </summary>
     internal static sbyte* GrowByteBuffer(std.ByteAlloc* allocator, ulong* capacity)
     {
         *capacity = *capacity + 1ul;
-        void* block = htg(*capacity);
+        void* block = _Allocate(*capacity);
         *capacity = *capacity - 1ul;
         return (sbyte*)block;
     }
@@ -1147,9 +1148,9 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Adds one element for a terminator, then converts elements to bytes at two per char. For
-    /// example, a capacity of 7 allocates 8 chars, which is 16 bytes. Counts above 2^63-1 go to htn
-    /// before the doubling, because doubling them would not fit in 64 bits. The capacity is
-    /// restored before returning, so the caller sees the value it passed in.
+    /// example, a capacity of 7 allocates 8 chars, which is 16 bytes. Counts above 2^63-1 go to
+    /// _Throw_bad_array_new_length before the doubling, because doubling them would not fit in 64
+    /// bits. The capacity is restored before returning, so the caller sees the value it passed in.
     /// </summary>
     internal static char* GrowCharBuffer(std.StringAlloc* allocator, ulong* capacity)
     {
@@ -1157,9 +1158,9 @@ internal unsafe partial class Module1
         ulong count = *capacity;
         if (count > 9223372036854775807ul)
         {
-            htn();
+            _Throw_bad_array_new_length();
         }
-        void* block = htg(count * 2ul);
+        void* block = _Allocate(count * 2ul);
         *capacity = *capacity - 1ul;
         return (char*)block;
     }
@@ -1278,7 +1279,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeCharBuffer(std.StringAlloc* allocator, char* oldBuffer, ulong capacity)
     {
-        htr((void*)oldBuffer, (capacity + 1ul) * 2ul);
+        _Deallocate((void*)oldBuffer, (capacity + 1ul) * 2ul);
     }
 
     internal static void NoOpSizeSource(std.SizeSource* source, std.SizeSource* other)
@@ -1290,7 +1291,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeByteBuffer(std.ByteAlloc* allocator, sbyte* oldBuffer, ulong capacity)
     {
-        htr((void*)oldBuffer, capacity + 1ul);
+        _Deallocate((void*)oldBuffer, capacity + 1ul);
     }
 
     internal static void CopySbyteValue(sbyte* target, sbyte* source)
@@ -1313,7 +1314,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static sbyte* AllocateByteBuffer(std.ByteAlloc* allocator, ulong* count)
     {
-        return (sbyte*)htg(*count);
+        return (sbyte*)_Allocate(*count);
     }
 
     internal static sbyte** PassSbytePtrRefAlt(sbyte** value)
@@ -1335,13 +1336,13 @@ internal unsafe partial class Module1
     internal static char* AllocateCharBuffer(std.StringAlloc* allocator, ulong* count)
     {
         ulong length = *count;
-        // Any length above 2^63-1 goes to htn before the multiplication, because length * 2 would
-        // exceed 64 bits. No terminator slot is added here.
+        // Any length above 2^63-1 goes to _Throw_bad_array_new_length before the multiplication,
+        // because length * 2 would exceed 64 bits. No terminator slot is added here.
         if (length > 9223372036854775807ul)
         {
-            htn();
+            _Throw_bad_array_new_length();
         }
-        return (char*)htg(length * 2ul);
+        return (char*)_Allocate(length * 2ul);
     }
 
     internal static char** PassCharPtrRef(char** value)
@@ -1412,7 +1413,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeCharBufferAlt(std.StringAlloc* allocator, char* buffer, ulong count)
     {
-        htr((void*)buffer, count * 2ul);
+        _Deallocate((void*)buffer, count * 2ul);
     }
 
     /// <summary>
@@ -1421,21 +1422,21 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeByteBufferAlt(std.ByteAlloc* allocator, sbyte* buffer, ulong count)
     {
-        htr((void*)buffer, count);
+        _Deallocate((void*)buffer, count);
     }
 
     internal static char* AllocateCharBufferAlt(std.StringAlloc* allocator, ulong count)
     {
         if (count > 9223372036854775807ul)
         {
-            htn();
+            _Throw_bad_array_new_length();
         }
-        return (char*)htg(count * 2ul);
+        return (char*)_Allocate(count * 2ul);
     }
 
     internal static sbyte* AllocateByteBufferAlt(std.ByteAlloc* allocator, ulong count)
     {
-        return (sbyte*)htg(count);
+        return (sbyte*)_Allocate(count);
     }
 
     /// <summary>
@@ -1446,7 +1447,7 @@ internal unsafe partial class Module1
     {
         if (count > 9223372036854775807ul)
         {
-            htn();
+            _Throw_bad_array_new_length();
         }
         return count * 2ul;
     }

@@ -60,12 +60,12 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static void* htg(ulong size)
+	internal static void* _Allocate(ulong size)
 	{
 		return @new(size);
 	}
 
-	internal static void htr(void* block, ulong size)
+	internal static void _Deallocate(void* block, ulong size)
 	{
 		delete(block, size);
 	}
@@ -73,7 +73,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The library's error for a length that can't be allocated; never returns.
 	/// </summary>
-	internal static void htn()
+	internal static void _Throw_bad_array_new_length()
 	{
 		throw new OutOfMemoryException("bad array new length");
 	}
@@ -81,7 +81,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Atomic add to a 32-bit count; returns the count before the add.
 	/// </summary>
-	internal static uint krp(std.alp* count, uint value, std.memory_order order)
+	internal static uint fetch_add(std.atomic_uint* count, uint value, std.memory_order order)
 	{
 		return (uint)Interlocked.Add(ref *(int*)count, (int)value) - value;
 	}
@@ -100,12 +100,12 @@ internal unsafe partial class Module1
 	// Tree nodes: left at 0, parent at 8, right at 16, colour at 24, is-head at 25, value at 32.
 	// The head's parent is the root, and every missing child links to the head.
 
-	internal static std.ElementPtr* ibc(ow* container, long head, ElementId* id)
+	internal static std.ElementPtr* FindElementNode(ow* container, long head, ElementId* id)
 	{
 		return (std.ElementPtr*)FindTreeNode(head, id, &CompareElementIds);
 	}
 
-	internal static std.NodePtr* ibe(ng* container, long head, std.od* key)
+	internal static std.NodePtr* FindStringPairNode(ng* container, long head, std.od* key)
 	{
 		return (std.NodePtr*)FindTreeNode(head, key, &CompareFirstStrings);
 	}
@@ -113,7 +113,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Builds a pair of strings at a node's value, each a copy of the one given.
 	/// </summary>
-	internal static void hzs(ng* allocator, std.od* location, AString* first, AString* second)
+	internal static void ConstructStringPair(ng* allocator, std.od* location, AString* first, AString* second)
 	{
 		((char**)location)[0] = NewText(new string(*(char**)first));
 		((char**)location)[1] = NewText(new string(*(char**)second));
@@ -122,7 +122,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A node holder's destructor: frees the node it still holds.
 	/// </summary>
-	internal static void hyu(std.NodeHolder* holder)
+	internal static void DestroyNodeHolder(std.NodeHolder* holder)
 	{
 		ReleaseHeld((void**)holder);
 	}
@@ -130,7 +130,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A tree's destructor: frees its nodes and its head.
 	/// </summary>
-	internal static void hyt(std.SourceSlot* container)
+	internal static void DestroyTree(std.SourceSlot* container)
 	{
 		long head = *(long*)container;
 		if (head != 0L)

@@ -1,7 +1,8 @@
 // Stand-in for the MFC and ATL calls behind Module1: the MFC exceptions (AfxThrowMemoryException,
-// AfxThrowOleException), the string manager (AfxGetStringManager, its set-up ige and its exit
-// tear-down ifw) and native strings (iby makes one from a managed string, iqs releases one). A
-// native string here is a pointer to null-terminated UTF-16 text from @new.
+// AfxThrowOleException), the string manager (AfxGetStringManager, its set-up
+// InitializeStringManager and its exit tear-down ReleaseStringManager) and native strings
+// (SetNativeString makes one from a managed string, ReleaseNativeString releases one). A native
+// string here is a pointer to null-terminated UTF-16 text from @new.
 using System;
 using System.Runtime.InteropServices;
 
@@ -24,7 +25,7 @@ internal unsafe partial class Module1
 		return s_stringManager;
 	}
 
-	internal static void ige()
+	internal static void InitializeStringManager()
 	{
 		if (s_stringManager == null)
 		{
@@ -32,18 +33,18 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static void ifw()
+	internal static void ReleaseStringManager()
 	{
 		delete(s_stringManager, 8ul);
 		s_stringManager = null;
 	}
 
-	internal static void iby(ATL.StringBase* target, string text)
+	internal static void SetNativeString(ATL.StringBase* target, string text)
 	{
 		*(char**)target = NewText(text);
 	}
 
-	internal static void iqs(ATL.StringHolder* holder)
+	internal static void ReleaseNativeString(ATL.StringHolder* holder)
 	{
 		ReleaseHeld((void**)holder);
 	}

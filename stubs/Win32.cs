@@ -1,6 +1,6 @@
 // Stand-in for the Win32 calls behind Module1: pointer encoding (EncodePointer, DecodePointer,
-// an XOR with a per-process secret and a rotation), critical sections (set up with
-// InitializeCriticalSectionEx, here krd, and DeleteCriticalSection) and GetLastError.
+// an XOR with a per-process secret and a rotation), critical sections
+// (InitializeCriticalSectionEx and DeleteCriticalSection) and GetLastError.
 using System;
 using System.Numerics;
 using System.Runtime.InteropServices;
@@ -22,7 +22,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Sets the section up over a managed monitor object; nonzero on success.
 	/// </summary>
-	internal static int krd(_RTL_CRITICAL_SECTION* section, uint spinCount, uint flags)
+	internal static int InitializeCriticalSectionEx(_RTL_CRITICAL_SECTION* section, uint spinCount, uint flags)
 	{
 		*(nint*)section = GCHandle.ToIntPtr(GCHandle.Alloc(new object()));
 		return 1;

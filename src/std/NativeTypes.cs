@@ -35,7 +35,7 @@ namespace std
 
 	[NativeCppClass]
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
-	internal struct alp { }
+	internal struct atomic_uint { }
 
 	[NativeCppClass]
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
