@@ -27,7 +27,7 @@ internal partial class Module1
 	{
 		// A null pointer means no locked object has been registered, so the caller gets null
 		// rather than a handle.
-		void* ptr = ExitListPointer;
+		void* ptr = LockHandle;
 		if (ptr != null)
 		{
 			return GCHandle.FromIntPtr(new IntPtr(ptr));
@@ -39,10 +39,10 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void SetLockObject(object value)
 	{
-		// The pointer is cleared before kmi runs, so the old value is not kept once the new object
-		// is handed over.
-		ExitListPointer = null;
-		kmi(value);
+		// The pointer is cleared before AllocLockHandle runs, so the old value is not kept once the
+		// new object is handed over.
+		LockHandle = null;
+		AllocLockHandle(value);
 	}
 
 	[SecurityCritical]
@@ -50,7 +50,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static bool HasLockObject()
 	{
-		return kmj() != null;
+		return GetLockTarget() != null;
 	}
 
 	/// <summary>
@@ -64,21 +64,21 @@ internal partial class Module1
 		if (!HasLockObject())
 		{
 			SetLockObject(new object());
-			ExitListFlags = 0;
+			LockReferenceCount = 0;
 		}
-		ExitListFlags++;
+		LockReferenceCount++;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static void ReleaseLockReference()
 	{
-		// When the count drops to zero kmk runs; an unmatched release drives the count below zero
-		// and kmk is not reached.
-		ExitListFlags--;
-		if (ExitListFlags == 0)
+		// When the count drops to zero FreeLockHandle runs; an unmatched release drives the count
+		// below zero and FreeLockHandle is not reached.
+		LockReferenceCount--;
+		if (LockReferenceCount == 0)
 		{
-			kmk();
+			FreeLockHandle();
 		}
 	}
 
@@ -86,16 +86,16 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static void EnterMonitor()
 	{
-		// Monitor.Enter throws if kmj returns null, so callers should check HasLockObject first as
-		// TryEnterLock does.
-		Monitor.Enter(kmj());
+		// Monitor.Enter throws if GetLockTarget returns null, so callers should check HasLockObject
+		// first as TryEnterLock does.
+		Monitor.Enter(GetLockTarget());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitMonitor()
 	{
-		Monitor.Exit(kmj());
+		Monitor.Exit(GetLockTarget());
 	}
 
 	[SecurityCritical]
@@ -157,9 +157,9 @@ internal partial class Module1
 		if (num)
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			hgl = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-			hgp = hgl;
-			hgm = 32uL;
+			__onexitbegin_m = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32uL;
 			result = 1;
 		}
 		return result;

@@ -17,18 +17,18 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// GC handle of the lock object, and the number of lock scopes that hold it.
 	/// </summary>
-	internal static void* ExitListPointer;
+	internal static void* LockHandle;
 
-	internal static int ExitListFlags;
+	internal static int LockReferenceCount;
 
 	/// <summary>
 	/// The process exit list: begin and end, both stored encoded, and its capacity.
 	/// </summary>
-	internal static delegate*<void>* hgl;
+	internal static delegate*<void>* __onexitbegin_m;
 
-	internal static delegate*<void>* hgp;
+	internal static delegate*<void>* __onexitend_m;
 
-	internal static ulong hgm;
+	internal static ulong __exit_list_size;
 
 	internal static delegate*<void>* __onexitbegin_app_domain;
 
@@ -55,7 +55,7 @@ internal unsafe partial class Module1
 
 	private static void ModuleExit(object source, EventArgs arguments)
 	{
-		RunExitList(ref hgl, ref hgp);
+		RunExitList(ref __onexitbegin_m, ref __onexitend_m);
 		EndLockScope();
 		RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
 		EndLockScope();
@@ -89,16 +89,16 @@ internal unsafe partial class Module1
 		{
 			try
 			{
-				delegate*<void>* begin = (delegate*<void>*)DecodePointer(hgl);
-				ulong count = (ulong)((delegate*<void>*)DecodePointer(hgp) - begin);
-				if (count == hgm)
+				delegate*<void>* begin = (delegate*<void>*)DecodePointer(__onexitbegin_m);
+				ulong count = (ulong)((delegate*<void>*)DecodePointer(__onexitend_m) - begin);
+				if (count == __exit_list_size)
 				{
-					begin = (delegate*<void>*)Marshal.ReAllocHGlobal((IntPtr)begin, (IntPtr)(long)(hgm * 2 * (ulong)sizeof(void*)));
-					hgm *= 2;
-					hgl = (delegate*<void>*)EncodePointer(begin);
+					begin = (delegate*<void>*)Marshal.ReAllocHGlobal((IntPtr)begin, (IntPtr)(long)(__exit_list_size * 2 * (ulong)sizeof(void*)));
+					__exit_list_size *= 2;
+					__onexitbegin_m = (delegate*<void>*)EncodePointer(begin);
 				}
 				begin[count] = function;
-				hgp = (delegate*<void>*)EncodePointer(begin + count + 1);
+				__onexitend_m = (delegate*<void>*)EncodePointer(begin + count + 1);
 				result = 0;
 			}
 			finally
@@ -109,20 +109,20 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static void kmi(object value)
+	internal static void AllocLockHandle(object value)
 	{
-		ExitListPointer = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+		LockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal static object kmj()
+	internal static object GetLockTarget()
 	{
 		return GetLockedObject() is GCHandle handle ? handle.Target : null;
 	}
 
-	internal static void kmk()
+	internal static void FreeLockHandle()
 	{
-		GCHandle.FromIntPtr(new IntPtr(ExitListPointer)).Free();
-		ExitListPointer = null;
+		GCHandle.FromIntPtr(new IntPtr(LockHandle)).Free();
+		LockHandle = null;
 	}
 
 	/// <summary>

@@ -13,8 +13,8 @@ public unsafe class ModuleStartTests
 	public void AfterLoadTheLockIsHeldTwiceAndTheExitListHasRoomFor32()
 	{
 		Assert.True(Module1.HasLockObject());
-		Assert.Equal(2, Module1.ExitListFlags);
-		Assert.Equal(32ul, Module1.hgm);
+		Assert.Equal(2, Module1.LockReferenceCount);
+		Assert.Equal(32ul, Module1.__exit_list_size);
 	}
 
 	[Fact]
