@@ -38,9 +38,9 @@ internal unsafe partial class Module1
     /// The payload sits 32 bytes past the address stored in the block's first 8 bytes. For example,
     /// a node at 0x1000 gives 0x1020.
     /// </summary>
-    internal static std.od* GetBlockPayload(std.BlockHandle* block)
+    internal static std.NodePayload* GetBlockPayload(std.BlockHandle* block)
     {
-        return (std.od*)(*(long*)block + 32L);
+        return (std.NodePayload*)(*(long*)block + 32L);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -107,57 +107,57 @@ internal unsafe partial class Module1
         return value;
     }
 
-    internal static ow* ReturnWrapper(ow* wrapper, ow* allocator)
+    internal static Wrapper* ReturnWrapper(Wrapper* wrapper, Wrapper* allocator)
     {
         return wrapper;
     }
 
-    internal static ow* ToWrapperView(std.SourceSlot* source)
+    internal static Wrapper* ToWrapperView(std.SourceSlot* source)
     {
-        return (ow*)source;
+        return (Wrapper*)source;
     }
 
     /// <summary>
     /// This uses the same 32-byte offset as GetBlockPayload.
     /// </summary>
-    internal static std.od* GetHandlePayload(std.HandleSlot* handle)
+    internal static std.NodePayload* GetHandlePayload(std.HandleSlot* handle)
     {
-        return (std.od*)(*(long*)handle + 32L);
+        return (std.NodePayload*)(*(long*)handle + 32L);
     }
 
-    internal static ng* ReturnNodeAllocator(ng* allocator, ng* other)
+    internal static NodeAllocator* ReturnNodeAllocator(NodeAllocator* allocator, NodeAllocator* other)
     {
         return allocator;
     }
 
-    internal static void ConstructStringAt(ng* allocator, std.od* location, AString* first, AString* second)
+    internal static void ConstructStringAt(NodeAllocator* allocator, std.NodePayload* location, AString* first, AString* second)
     {
         ConstructStringPair(allocator, location, first, second);
     }
 
-    internal static ow* PassWrapper(ow* value)
+    internal static Wrapper* PassWrapper(Wrapper* value)
     {
         return value;
     }
 
-    internal static ng* PassNodeAllocator(ng* value)
+    internal static NodeAllocator* PassNodeAllocator(NodeAllocator* value)
     {
         return value;
     }
 
-    internal static ow* ToWrapperFromPlain(std.PlainSource* source)
+    internal static Wrapper* ToWrapperFromPlain(std.PlainSource* source)
     {
-        return (ow*)source;
+        return (Wrapper*)source;
     }
 
-    internal static ow* AssignWrapper(ow* target, ow* source)
+    internal static Wrapper* AssignWrapper(Wrapper* target, Wrapper* source)
     {
         return target;
     }
 
-    internal static ow* ToWrapperAlias(std.SourceSlot* source)
+    internal static Wrapper* ToWrapperAlias(std.SourceSlot* source)
     {
-        return (ow*)source;
+        return (Wrapper*)source;
     }
 
     internal static std.WrapperRef* ReturnWrapperRef(std.SourceSlot* source, std.WrapperRef* target)
@@ -165,7 +165,7 @@ internal unsafe partial class Module1
         return target;
     }
 
-    internal static ng* AssignNodeAllocator(ng* target, ng* source)
+    internal static NodeAllocator* AssignNodeAllocator(NodeAllocator* target, NodeAllocator* source)
     {
         return target;
     }
@@ -190,9 +190,9 @@ internal unsafe partial class Module1
         return value;
     }
 
-    internal static ow* ToWrapperAliasPlain(std.PlainSource* source)
+    internal static Wrapper* ToWrapperAliasPlain(std.PlainSource* source)
     {
-        return (ow*)source;
+        return (Wrapper*)source;
     }
 
     internal static std.WrapperRef* ToWrapperRefView(std.SourceSlot* source)
@@ -205,9 +205,9 @@ internal unsafe partial class Module1
         return FindElementPtr(source, id);
     }
 
-    internal static std.NodePtr* GetNodePtr(std.ListSource* source, std.od* offset)
+    internal static std.NodePtr* GetNodePtr(std.ListSource* source, std.NodePayload* key)
     {
-        return FindNodePtr(source, offset);
+        return FindNodePtr(source, key);
     }
 
     /// <summary>
@@ -241,14 +241,14 @@ internal unsafe partial class Module1
     internal static std.ElementPtr* FindElementPtr(std.SourceSlot* source, ElementId* id)
     {
         long head = *(long*)source;
-        return FindElementNode((ow*)source, head, id);
+        return FindElementNode((Wrapper*)source, head, id);
     }
 
-    internal static std.NodePtr* FindNodePtr(std.ListSource* source, std.od* offset)
+    internal static std.NodePtr* FindNodePtr(std.ListSource* source, std.NodePayload* key)
     {
         // The head address is read the same way as in FindElementPtr, then passed to FindStringPairNode.
         long head = *(long*)source;
-        return FindStringPairNode((ng*)source, head, offset);
+        return FindStringPairNode((NodeAllocator*)source, head, key);
     }
 
     internal static ElementId* PassElementId(ElementId* value)
@@ -256,7 +256,7 @@ internal unsafe partial class Module1
         return value;
     }
 
-    internal static void NoOpElementIdFree(ow* allocator, ElementId* id)
+    internal static void NoOpElementIdFree(Wrapper* allocator, ElementId* id)
     {
     }
 
@@ -281,12 +281,12 @@ internal unsafe partial class Module1
         return value;
     }
 
-    internal static std.od* PassNodeOffset(std.od* value)
+    internal static std.NodePayload* PassNodePayload(std.NodePayload* value)
     {
         return value;
     }
 
-    internal static void NoOpElementIdRelease(ow* allocator, ElementId* id)
+    internal static void NoOpElementIdRelease(Wrapper* allocator, ElementId* id)
     {
     }
 
@@ -634,7 +634,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Only target is stored, and the tag is not read.
     /// </summary>
-    internal static void InitProxyObject(ProxyObject* proxy, cr tag, ReferenceableClass* target)
+    internal static void InitProxyObject(ProxyObject* proxy, ProxyObjectTag tag, ReferenceableClass* target)
     {
         *(long*)proxy = (long)target;
     }

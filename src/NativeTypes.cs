@@ -108,10 +108,6 @@ internal struct CheckoutElementsRequestTooLargeException { }
 internal struct CommandEventArgs { }
 
 [NativeCppClass]
-[StructLayout(LayoutKind.Sequential, Size = 1)]
-internal struct cr { }
-
-[NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct DiscardedObjectsHospice { }
 
@@ -149,7 +145,7 @@ internal struct NativeWeakTarget { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 8)]
-internal struct ng { }
+internal struct NodeAllocator { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -163,10 +159,6 @@ internal struct OnDetachedField
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct OutdatedDirectlyOpenedCentralException { }
-
-[NativeCppClass]
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-internal struct ow { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
@@ -183,6 +175,10 @@ internal struct ProxyLink { }
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct ProxyObject { }
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+internal struct ProxyObjectTag { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -256,6 +252,10 @@ internal struct TemporaryGraphicsCommandData { }
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 internal struct ThreadSafeReferenceCount { }
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct Wrapper { }
 
 internal enum Err
 {

@@ -100,12 +100,12 @@ internal unsafe partial class Module1
 	// Tree nodes: left at 0, parent at 8, right at 16, colour at 24, is-head at 25, value at 32.
 	// The head's parent is the root, and every missing child links to the head.
 
-	internal static std.ElementPtr* FindElementNode(ow* container, long head, ElementId* id)
+	internal static std.ElementPtr* FindElementNode(Wrapper* container, long head, ElementId* id)
 	{
 		return (std.ElementPtr*)FindTreeNode(head, id, &CompareElementIds);
 	}
 
-	internal static std.NodePtr* FindStringPairNode(ng* container, long head, std.od* key)
+	internal static std.NodePtr* FindStringPairNode(NodeAllocator* container, long head, std.NodePayload* key)
 	{
 		return (std.NodePtr*)FindTreeNode(head, key, &CompareFirstStrings);
 	}
@@ -113,7 +113,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Builds a pair of strings at a node's value, each a copy of the one given.
 	/// </summary>
-	internal static void ConstructStringPair(ng* allocator, std.od* location, AString* first, AString* second)
+	internal static void ConstructStringPair(NodeAllocator* allocator, std.NodePayload* location, AString* first, AString* second)
 	{
 		((char**)location)[0] = NewText(new string(*(char**)first));
 		((char**)location)[1] = NewText(new string(*(char**)second));

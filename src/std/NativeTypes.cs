@@ -125,15 +125,15 @@ namespace std
 
 	[NativeCppClass]
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
+	internal struct NodePayload { }
+
+	[NativeCppClass]
+	[StructLayout(LayoutKind.Sequential, Size = 8)]
 	internal struct NodePtr { }
 
 	[NativeCppClass]
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
 	internal struct NodeRange { }
-
-	[NativeCppClass]
-	[StructLayout(LayoutKind.Sequential, Size = 8)]
-	internal struct od { }
 
 	[NativeCppClass]
 	[StructLayout(LayoutKind.Sequential, Size = 8)]

@@ -66,7 +66,7 @@ public unsafe class ModuleContainerTests
 			long first = 0, second = 0;
 			Module1.InitStringFromText((AString*)&first, firsts[i]);
 			Module1.InitStringFromText((AString*)&second, firsts[i].ToUpperInvariant());
-			Module1.ConstructStringAt(null, (std.od*)value, (AString*)&first, (AString*)&second);
+			Module1.ConstructStringAt(null, (std.NodePayload*)value, (AString*)&first, (AString*)&second);
 		});
 		long head = *(long*)tree;
 
@@ -74,14 +74,14 @@ public unsafe class ModuleContainerTests
 		{
 			long key = 0;
 			Module1.InitStringFromText((AString*)&key, first);
-			long node = (long)Module1.FindNodePtr((std.ListSource*)tree, (std.od*)&key);
+			long node = (long)Module1.FindNodePtr((std.ListSource*)tree, (std.NodePayload*)&key);
 			char** pair = (char**)Module1.GetHandlePayload((std.HandleSlot*)&node);
 			Assert.Equal(first, new string(pair[0]));
 			Assert.Equal(first.ToUpperInvariant(), new string(pair[1]));
 		}
 		long missing = 0;
 		Module1.InitStringFromText((AString*)&missing, "delta");
-		Assert.Equal(head, (long)Module1.FindNodePtr((std.ListSource*)tree, (std.od*)&missing));
+		Assert.Equal(head, (long)Module1.FindNodePtr((std.ListSource*)tree, (std.NodePayload*)&missing));
 		Module1.FinalizeRawBlock(tree);
 	}
 
