@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.Proxy.Exceptions;
 using Autodesk.Revit.Proxy.UI;
-using b;
+using CrtImplementationDetails;
 
 /// <summary>
 /// The class whose module GetThisModuleHandle reads.

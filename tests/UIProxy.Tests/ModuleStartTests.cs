@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using b;
+using CrtImplementationDetails;
 using Xunit;
 
 public unsafe class ModuleStartTests

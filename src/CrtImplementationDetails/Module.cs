@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Threading;
 
-namespace b
+namespace CrtImplementationDetails
 {
    [Serializable]
    internal class Exception : System.Exception
