@@ -23,20 +23,3 @@ namespace std
 		}
 	}
 }
-
-/// <summary>
-/// Eight bytes, matching the native object's size.
-/// </summary>
-[NativeCppClass]
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-internal struct ForgeTypeId
-{
-	private long data;
-
-	[DebuggerStepThrough]
-	[SpecialName]
-	public unsafe static void ReleaseTypeId(ForgeTypeId* typeId)
-	{
-		global::Module1.DestroyTypeId(typeId);
-	}
-}
