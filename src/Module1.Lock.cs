@@ -16,8 +16,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static NativeHandleBuffer* AllocHandle(NativeHandleBuffer* h)
 	{
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)h = (long)intPtr.ToPointer();
+		*(long*)h = (long)GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		return h;
 	}
 
@@ -27,10 +26,9 @@ internal partial class Module1
 	{
 		// A null pointer means no locked object has been registered, so the caller gets null
 		// rather than a handle.
-		void* ptr = LockHandle;
-		if (ptr != null)
+		if (LockHandle != null)
 		{
-			return GCHandle.FromIntPtr(new IntPtr(ptr));
+			return GCHandle.FromIntPtr(new IntPtr(LockHandle));
 		}
 		return null;
 	}
@@ -152,12 +150,10 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool num = BeginLockScope();
 		int result = 0;
-		if (num)
+		if (BeginLockScope())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			__onexitbegin_m = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_m = (delegate*<void>*)EncodePointer((void*)Marshal.AllocHGlobal(256));
 			__onexitend_m = __onexitbegin_m;
 			__exit_list_size = 32uL;
 			result = 1;
@@ -173,11 +169,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool flag = BeginLockScope();
-		if (flag)
+		if (BeginLockScope())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer((void*)Marshal.AllocHGlobal(256));
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32uL;
 		}
@@ -198,9 +192,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
 	{
-		ModuleHandle val = GetThisModuleHandle();
-		RuntimeMethodHandle val2 = val.ResolveMethodHandle((int)(nint)methodToken);
-		IntPtr functionPointer = val2.GetFunctionPointer();
-		return (delegate*<void*>)functionPointer.ToPointer();
+		RuntimeMethodHandle method = GetThisModuleHandle().ResolveMethodHandle((int)(nint)methodToken);
+		return (delegate*<void*>)method.GetFunctionPointer();
 	}
 }

@@ -72,9 +72,9 @@ internal unsafe partial class Module1
         DestroyTree((std.SourceSlot*)block);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)block, 16ul);
+            delete(block, 16ul);
         }
-        return (void*)block;
+        return block;
     }
 
     internal static void FinalizeRawBlock(std.RawBlock* block)
@@ -538,7 +538,7 @@ internal unsafe partial class Module1
 
     internal static void* ToVoidPointer(ATL.ATLImplementationDetails.CAtlStringMgrStaticInitializer* initializer)
     {
-        return (void*)initializer;
+        return initializer;
     }
 
     internal static void InitStringManagerOnce()
@@ -548,7 +548,7 @@ internal unsafe partial class Module1
 
     internal static void DestroyExceptionPtr(std.exception_ptr* exception)
     {
-        __ExceptionPtrDestroy((void*)exception);
+        __ExceptionPtrDestroy(exception);
     }
 
     internal static void NoOpContainerSwap(std._Container_base0* container, std._Container_base0* other)
@@ -1279,7 +1279,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeCharBuffer(std.StringAlloc* allocator, char* oldBuffer, ulong capacity)
     {
-        _Deallocate((void*)oldBuffer, (capacity + 1ul) * 2ul);
+        _Deallocate(oldBuffer, (capacity + 1ul) * 2ul);
     }
 
     internal static void NoOpSizeSource(std.SizeSource* source, std.SizeSource* other)
@@ -1291,7 +1291,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeByteBuffer(std.ByteAlloc* allocator, sbyte* oldBuffer, ulong capacity)
     {
-        _Deallocate((void*)oldBuffer, capacity + 1ul);
+        _Deallocate(oldBuffer, capacity + 1ul);
     }
 
     internal static void CopySbyteValue(sbyte* target, sbyte* source)
@@ -1413,7 +1413,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeCharBufferAlt(std.StringAlloc* allocator, char* buffer, ulong count)
     {
-        _Deallocate((void*)buffer, count * 2ul);
+        _Deallocate(buffer, count * 2ul);
     }
 
     /// <summary>
@@ -1422,7 +1422,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void FreeByteBufferAlt(std.ByteAlloc* allocator, sbyte* buffer, ulong count)
     {
-        _Deallocate((void*)buffer, count);
+        _Deallocate(buffer, count);
     }
 
     internal static char* AllocateCharBufferAlt(std.StringAlloc* allocator, ulong count)

@@ -1,5 +1,3 @@
-using APIUnmanagedBoxes;
-
 namespace APIUnmanagedBoxes
 {
    // Provides copy and destroy operations for the native box value.

@@ -1,5 +1,3 @@
-using Autodesk.Revit;
-
 namespace Autodesk.Revit
 {
    // Summary:
@@ -75,11 +73,9 @@ namespace Autodesk.Revit
       private unsafe void deleteWeakPointer()
       {
          try {
-            {
-               ProxyHandle* h = this.m_weakPtr;
-               if (h != null) {
-                  void* n = Module1.DestroyProxyHandle(h, 1u);
-               }
+            ProxyHandle* h = this.m_weakPtr;
+            if (h != null) {
+               Module1.DestroyProxyHandle(h, 1u);
             }
          }
          finally {

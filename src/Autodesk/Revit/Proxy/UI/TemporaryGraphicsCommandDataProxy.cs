@@ -47,9 +47,8 @@ namespace Autodesk.Revit.Proxy.UI
             {
                // Called from the Dispose() function, we are guaranteed that it
                // is safe to delete the wrapped class.
-               var pOwnedObject = pObject;
-               global::Module1.DestroyTemporaryGraphicsCommandData(pOwnedObject);
-               global::Module1.delete(pOwnedObject, 40);
+               global::Module1.DestroyTemporaryGraphicsCommandData(pObject);
+               global::Module1.delete(pObject, 40);
             }
             // If we are within a finalizer, the object is handed over to the
             // discarded objects hospice, which deletes it later.
@@ -60,12 +59,8 @@ namespace Autodesk.Revit.Proxy.UI
             }
             else if (global::Module1.IsMainThread())
             {
-               var pRemainingObject = m_pOwnedObject;
-               if (pRemainingObject != null)
-               {
-                  global::Module1.DestroyTemporaryGraphicsCommandData(pRemainingObject);
-                  global::Module1.delete(pRemainingObject, 40);
-               }
+               global::Module1.DestroyTemporaryGraphicsCommandData(pObject);
+               global::Module1.delete(pObject, 40);
             }
 
             // Clearing the pointer makes later calls no-ops and makes getValidObject fall back to
@@ -138,10 +133,9 @@ namespace Autodesk.Revit.Proxy.UI
 
       protected unsafe global::TemporaryGraphicsCommandData* getValidObject()
       {
-         var pNativeObject = this.m_pOwnedObject;
          // Owned pointer takes priority; the weak pointer path may throw on its own when the
          // target is gone.
-         var pObject = pNativeObject != null ? pNativeObject : m_wpRefObject.getValidPtr();
+         var pObject = this.m_pOwnedObject != null ? this.m_pOwnedObject : m_wpRefObject.getValidPtr();
 
          // Any null result is reported as a disposed object, whichever path produced it.
          if (pObject == null)
@@ -157,8 +151,7 @@ namespace Autodesk.Revit.Proxy.UI
       }
       internal unsafe global::TemporaryGraphicsCommandData* getNativeObjectAsTemporaryGraphicsCommandData()
       {
-         var pValidObject = this.getValidObject();
-         return pValidObject;
+         return this.getValidObject();
       }
    }
 }  // end of Autodesk.Revit.Proxy.UI
