@@ -72,7 +72,7 @@ internal unsafe partial class Module1
         DestroyTree((std.SourceSlot*)block);
         if ((flags & 1u) != 0u)
         {
-            delete(block, 16ul);
+            delete(block, (ulong)sizeof(std.RawBlock));
         }
         return block;
     }
@@ -1086,7 +1086,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static ulong GetMaxSize(std.SizeSource* source)
     {
-        return 9223372036854775807ul;
+        return long.MaxValue;
     }
 
     internal static std.ByteAlloc* AssignByteAlloc(std.ByteAlloc* target, std.ByteAlloc* source)
@@ -1156,7 +1156,7 @@ internal unsafe partial class Module1
     {
         *capacity = *capacity + 1ul;
         ulong count = *capacity;
-        if (count > 9223372036854775807ul)
+        if (count > long.MaxValue)
         {
             _Throw_bad_array_new_length();
         }
@@ -1269,7 +1269,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static ulong GetMaxStringCount(std.StringSource* source)
     {
-        return 9223372036854775806ul;
+        return long.MaxValue - 1;
     }
 
     /// <summary>
@@ -1338,7 +1338,7 @@ internal unsafe partial class Module1
         ulong length = *count;
         // Any length above 2^63-1 goes to _Throw_bad_array_new_length before the multiplication,
         // because length * 2 would exceed 64 bits. No terminator slot is added here.
-        if (length > 9223372036854775807ul)
+        if (length > long.MaxValue)
         {
             _Throw_bad_array_new_length();
         }
@@ -1394,7 +1394,7 @@ internal unsafe partial class Module1
     internal static ulong GetMaxCharCount(std.StringAlloc* allocator)
     {
         // This is 2^63-1, the largest count whose byte size (count * 2) fits in 64 bits.
-        return 9223372036854775807ul;
+        return long.MaxValue;
     }
 
     internal static void CopySbyteValueAlt(sbyte* target, sbyte* source)
@@ -1427,7 +1427,7 @@ internal unsafe partial class Module1
 
     internal static char* AllocateCharBufferAlt(std.StringAlloc* allocator, ulong count)
     {
-        if (count > 9223372036854775807ul)
+        if (count > long.MaxValue)
         {
             _Throw_bad_array_new_length();
         }
@@ -1445,7 +1445,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static ulong GetCharByteSize(ulong count)
     {
-        if (count > 9223372036854775807ul)
+        if (count > long.MaxValue)
         {
             _Throw_bad_array_new_length();
         }

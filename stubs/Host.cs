@@ -7,7 +7,7 @@ internal static unsafe class Host
 {
 	internal static Document* NewDocument()
 	{
-		return (Document*)NewZeroed(8ul);
+		return (Document*)NewZeroed((ulong)sizeof(Document));
 	}
 
 	/// <summary>
@@ -22,19 +22,19 @@ internal static unsafe class Host
 
 	internal static TemporaryGraphicsCommandData* NewTemporaryGraphicsCommandData()
 	{
-		return (TemporaryGraphicsCommandData*)NewZeroed(40ul);
+		return (TemporaryGraphicsCommandData*)NewZeroed((ulong)sizeof(TemporaryGraphicsCommandData));
 	}
 
 	internal static void Delete(TemporaryGraphicsCommandData* pObject)
 	{
 		Module1.DestroyTemporaryGraphicsCommandData(pObject);
-		Module1.delete(pObject, 40ul);
+		Module1.delete(pObject, (ulong)sizeof(TemporaryGraphicsCommandData));
 	}
 
 	internal static void StartApplication()
 	{
-		Application* application = (Application*)Module1.@new(8ul);
-		*(void**)application = Module1.@new(8ul);
+		Application* application = (Application*)Module1.@new((ulong)sizeof(Application));
+		*(void**)application = Module1.@new((ulong)sizeof(DiscardedObjectsHospice));
 		Module1.s_application = application;
 	}
 
@@ -43,8 +43,8 @@ internal static unsafe class Host
 		Module1.EmptyHospice();
 		Application* application = Module1.s_application;
 		Module1.s_application = null;
-		Module1.delete(*(void**)application, 8ul);
-		Module1.delete(application, 8ul);
+		Module1.delete(*(void**)application, (ulong)sizeof(DiscardedObjectsHospice));
+		Module1.delete(application, (ulong)sizeof(Application));
 	}
 
 	internal static void SetMainThread()
@@ -58,7 +58,7 @@ internal static unsafe class Host
 	internal static T* NewHolder<T>(long value) where T : unmanaged
 	{
 		T* holder = (T*)NewZeroed((ulong)sizeof(T));
-		long* held = (long*)Module1.@new(8ul);
+		long* held = (long*)Module1.@new(sizeof(long));
 		*held = value;
 		*(long**)holder = held;
 		return holder;
@@ -91,7 +91,7 @@ internal static unsafe class Host
 		*(long*)(head + 8) = root;
 		*(long*)head = count > 0 ? nodes[0] : (long)head;
 		*(long*)(head + 16) = count > 0 ? nodes[count - 1] : (long)head;
-		long* tree = (long*)NewZeroed(16ul);
+		long* tree = (long*)NewZeroed((ulong)sizeof(std.RawBlock));
 		tree[0] = (long)head;
 		tree[1] = count;
 		return (std.RawBlock*)tree;

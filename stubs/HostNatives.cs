@@ -58,7 +58,7 @@ internal unsafe partial class Module1
 			proxy = *(ProxyObject**)target;
 			if (proxy == null)
 			{
-				proxy = (ProxyObject*)@new(16ul);
+				proxy = (ProxyObject*)@new((ulong)sizeof(ProxyObject));
 				InitProxyObject(proxy, default, target);
 				((long*)proxy)[1] = 1L;
 				*(ProxyObject**)target = proxy;
@@ -80,7 +80,7 @@ internal unsafe partial class Module1
 		*(long*)handle = 0L;
 		if ((flags & 1u) != 0u)
 		{
-			delete(handle, 8ul);
+			delete(handle, (ulong)sizeof(ProxyHandle));
 		}
 		return handle;
 	}
@@ -94,7 +94,7 @@ internal unsafe partial class Module1
 	{
 		if (proxy != null && --((long*)proxy)[1] == 0L)
 		{
-			delete(proxy, 16ul);
+			delete(proxy, (ulong)sizeof(ProxyObject));
 		}
 	}
 
@@ -175,7 +175,7 @@ internal unsafe partial class Module1
 		long* value = *(long**)source;
 		if (value != null)
 		{
-			long* copy = (long*)@new(8ul);
+			long* copy = (long*)@new(sizeof(long));
 			*copy = *value;
 			*(long**)target = copy;
 		}

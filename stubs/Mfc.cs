@@ -29,13 +29,13 @@ internal unsafe partial class Module1
 	{
 		if (s_stringManager == null)
 		{
-			s_stringManager = (ATL.IAtlStringMgr*)@new(8ul);
+			s_stringManager = (ATL.IAtlStringMgr*)@new((ulong)sizeof(ATL.IAtlStringMgr));
 		}
 	}
 
 	internal static void ReleaseStringManager()
 	{
-		delete(s_stringManager, 8ul);
+		delete(s_stringManager, (ulong)sizeof(ATL.IAtlStringMgr));
 		s_stringManager = null;
 	}
 

@@ -21,7 +21,7 @@ namespace Autodesk.Revit
          deleteWeakPointer();
          // Allocates an 8-byte native handle; a null pObject still yields a handle that refers to
          // nothing.
-         ProxyHandle* pHandle = (ProxyHandle*)Module1.@new(8ul);
+         ProxyHandle* pHandle = (ProxyHandle*)Module1.@new((ulong)sizeof(ProxyHandle));
          ProxyHandle* pNewHandle;
          bool constructed = false;
          try {
@@ -38,7 +38,7 @@ namespace Autodesk.Revit
             // Frees the raw allocation only when linking threw, so a partly built handle is not
             // leaked.
             if (!constructed) {
-               Module1.delete(pHandle, 8ul);
+               Module1.delete(pHandle, (ulong)sizeof(ProxyHandle));
             }
          }
          this.m_weakPtr = pNewHandle;

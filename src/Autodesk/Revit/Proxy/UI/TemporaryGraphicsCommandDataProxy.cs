@@ -48,7 +48,7 @@ namespace Autodesk.Revit.Proxy.UI
                // Called from the Dispose() function, we are guaranteed that it
                // is safe to delete the wrapped class.
                global::Module1.DestroyTemporaryGraphicsCommandData(pObject);
-               global::Module1.delete(pObject, 40);
+               global::Module1.delete(pObject, (ulong)sizeof(global::TemporaryGraphicsCommandData));
             }
             // If we are within a finalizer, the object is handed over to the
             // discarded objects hospice, which deletes it later.
@@ -60,7 +60,7 @@ namespace Autodesk.Revit.Proxy.UI
             else if (global::Module1.IsMainThread())
             {
                global::Module1.DestroyTemporaryGraphicsCommandData(pObject);
-               global::Module1.delete(pObject, 40);
+               global::Module1.delete(pObject, (ulong)sizeof(global::TemporaryGraphicsCommandData));
             }
 
             // Clearing the pointer makes later calls no-ops and makes getValidObject fall back to
