@@ -22,7 +22,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static ValueType GetLockedObject()
+	internal unsafe static ValueType GetLockHandle()
 	{
 		// A null pointer means no locked object has been registered, so the caller gets null
 		// rather than a handle.

@@ -116,7 +116,7 @@ internal unsafe partial class Module1
 
 	internal static object GetLockTarget()
 	{
-		return GetLockedObject() is GCHandle handle ? handle.Target : null;
+		return GetLockHandle() is GCHandle handle ? handle.Target : null;
 	}
 
 	internal static void FreeLockHandle()

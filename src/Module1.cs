@@ -410,7 +410,7 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static int EnterCriticalSectionChecked(ATL.CComCriticalSection* section)
+    internal static int InitCriticalSectionChecked(ATL.CComCriticalSection* section)
     {
         int result = 0;
         // A zero return from InitializeCriticalSectionEx counts as failure. The thread's last Win32

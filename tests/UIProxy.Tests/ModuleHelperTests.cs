@@ -24,7 +24,7 @@ public unsafe class ModuleHelperTests
 	public void ACriticalSectionIsInitializedAndDeletedWithSOk()
 	{
 		ATL.CComCriticalSection section;
-		Assert.Equal(0, Module1.EnterCriticalSectionChecked(&section));
+		Assert.Equal(0, Module1.InitCriticalSectionChecked(&section));
 		Assert.Equal(0, Module1.DeleteCriticalSectionChecked(&section));
 	}
 
