@@ -35,8 +35,8 @@ namespace Autodesk.Revit.Proxy.UI
       #region Dispose pattern
       /// <summary>
       /// Deletes the owned object directly only on Dispose; from a finalizer it hands the object to
-      /// the hospice, deletes it only when IsMainThread reports true, and otherwise does not release
-      /// it.
+      /// the hospice, deletes it only on the main thread (IsMainThread), and otherwise does not
+      /// release it.
       /// </summary>
       internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
       {
